@@ -316,7 +316,7 @@ namespace FileImageConverter
                     // In N882D a track holds two clusters per head, with even clusters starting at
                     // sector 1 and odd ones at sector 9, matching 8 sectors per cluster.
                     tcat = (uint)(clust / (Form1.heads*2));
-                    thead = (uint)(clust % Form1.heads)/2;
+                    thead = (uint)(clust % (Form1.heads*2))/2;
                     if (clust%2 == 0)
                     {
                         tsec = 1;
@@ -326,11 +326,11 @@ namespace FileImageConverter
                     }
                     break;
                 case N881D:
-                    // Single-sided layout with two clusters per track, always starting at sector
-                    // 1, e.g. cluster 7 maps to track 3.
+                    // Single-sided layout with two clusters per track, even ones starting at sector
+                    // 1 and odd ones at sector 9, e.g. cluster 7 maps to track 3 sector 9.
                     thead = 0;
                     tcat = clust / 2;
-                    tsec = 1;
+                    tsec = (clust%2 == 0) ? 1u : 9u;
                     break;
                 default:
                     tsec = 1;
