@@ -201,9 +201,7 @@ namespace FileImageConverter
                         {
                             // Non-final links add a full cluster, so size grows by SecPerCluster *
                             // BytesPerSector each step, e.g. 16 * 256 = 4096.
-                            if (num < 0x46) { num += 1; }
-                            else { num -= 1; }
-                            cluster[i].AddLast(num);
+                            cluster[i].AddLast(scluster[i] + j);
                             secs[i].AddLast(SecPerCluster);
                             Size += (uint)(SecPerCluster* BytesPerSector);
                         }

@@ -27,16 +27,16 @@ namespace FileImageConverter.Tests
             Assert.True(DiskImage.Open(Images.Nfd0(heads, data.Concat(new[] { (sys, 1, dir), (sys, fatR, table) }).ToArray())));
         }
 
-        // Cluster 0x50 is the whole of cylinder 40 head 0 (map track 80), 0x51 starts cylinder 40
-        // head 1; 0x48 is cylinder 36 head 0.
+        // Cluster 0x20 is the whole of cylinder 16 head 0 (map track 32), 0x21 starts cylinder 16
+        // head 1; 0x10 is cylinder 8 head 0.
         static void Open2HD()
         {
-            var data = Enumerable.Range(1, 26).Select(r => (80, r, Images.Bytes(r))).ToList();
-            data.Add((81, 1, Images.Bytes(30)));
-            data.Add((81, 2, Images.Bytes(31)));
-            data.Add((72, 1, Images.Bytes(40)));
-            OpenDisk(2, 70, 24, new[] { ("FIRST BAS", 0x50), ("SECONDDAT", 0x48), ("\0ONE  BAS", 0x60) },
-                new (int, byte)[] { (0x50, 0x51), (0x51, 0xC2), (0x48, 0xC1), (0x60, 0xC1) }, data.ToArray());
+            var data = Enumerable.Range(1, 26).Select(r => (32, r, Images.Bytes(r))).ToList();
+            data.Add((33, 1, Images.Bytes(30)));
+            data.Add((33, 2, Images.Bytes(31)));
+            data.Add((16, 1, Images.Bytes(40)));
+            OpenDisk(2, 70, 24, new[] { ("FIRST BAS", 0x20), ("SECONDDAT", 0x10), ("\0ONE  BAS", 0x60) },
+                new (int, byte)[] { (0x20, 0x21), (0x21, 0xC2), (0x10, 0xC1), (0x60, 0xC1) }, data.ToArray());
         }
 
         [Fact]
@@ -46,7 +46,7 @@ namespace FileImageConverter.Tests
 
             FAT fat = new FAT(22, FAT.N882HD, false);
             Assert.Equal(new[] { "SECOND.DAT", "FIRST .BAS" }, fat.fname);
-            Assert.Equal(new uint[] { 0x48, 0x50 }, fat.scluster);
+            Assert.Equal(new uint[] { 0x10, 0x20 }, fat.scluster);
             Assert.Equal(new uint[] { 256, 28 * 256 }, fat.fsize);
 
             fat = new FAT(22, FAT.N882HD, true);
