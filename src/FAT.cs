@@ -39,10 +39,10 @@ namespace FileImageConverter
         /// The directory is scanned twice with the same filter, first to count entries and then to
         /// fill arrays sized to that count, so both filters must stay identical.
         /// </summary>
-        public FAT(int FATlength, int FATConfigz, bool DeletedFiles)
+        public FAT(int FATlength, int config, bool DeletedFiles)
         {
-            ParseFATConfig(FATConfigz);
-            FATConfig = FATConfigz;
+            ParseFATConfig(config);
+            FATConfig = config;
             if (FATSize == 8)
             {
                 tables = FATlength;
@@ -221,11 +221,11 @@ namespace FileImageConverter
         /// Sets the table locations as [track, head, sector] (1-based sector) and the geometry for
         /// each layout; unknown values fall back to the N882HD layout.
         /// </summary>
-        private void ParseFATConfig(int FATConfig)
+        private void ParseFATConfig(int config)
         {
             ClTbl = new int[3];
             DirTbl = new int[3];
-            switch (FATConfig)
+            switch (config)
             {
                 case N882HD:
                     ClTbl[0] = 35;
