@@ -90,7 +90,7 @@ namespace FileImageConverter
                 cluster = new LinkedList<uint>[entries];
                 secs = new LinkedList<int>[entries];
 
-                int temp = 0;
+                int entry = 0;
                 for (int i = 0; i < tables; i++)
                 {
                     EntriesPerSector = Form1.DData[DirTbl[1], DirTbl[0], DirTbl[2] + i - 1].SSize / 16;
@@ -125,17 +125,17 @@ namespace FileImageConverter
                             {
                                 byte val = Form1.DData[DirTbl[1], DirTbl[0], DirTbl[2] + i - 1].Data[t + l];
                                 if (val < 0x20) { val = 0x20; }
-                                fname[temp] += Convert.ToChar(val).ToString();
+                                fname[entry] += Convert.ToChar(val).ToString();
                             }
-                            fname[temp] += ".";
+                            fname[entry] += ".";
                             for (uint l = 0; l < 3; l++)
                             {
                                 byte val = Form1.DData[DirTbl[1], DirTbl[0], DirTbl[2] + i - 1].Data[t + 6 + l];
                                 if (val < 0x20) { val = 0x20; }
-                                fname[temp] += Convert.ToChar(val).ToString();
+                                fname[entry] += Convert.ToChar(val).ToString();
                             }
-                            scluster[temp] = Form1.DData[DirTbl[1], DirTbl[0], DirTbl[2] + i - 1].Data[t + 10];
-                            temp += 1;
+                            scluster[entry] = Form1.DData[DirTbl[1], DirTbl[0], DirTbl[2] + i - 1].Data[t + 10];
+                            entry += 1;
                         }
                     }
                 }
@@ -186,11 +186,10 @@ namespace FileImageConverter
                         // used in the last cluster, e.g. 0xC3 adds 3 * 256 = 768 bytes.
                         if ((num > 0xC0) && (num <= 0xDA))
                         {
-                            int tempints = num - 0xC0;
+                            int sectors = num - 0xC0;
                             cluster[i].AddLast(scluster[i] + j);
-                            int sec = tempints;
-                            Size += (uint)(tempints * BytesPerSector);
-                            secs[i].AddLast(sec);
+                            Size += (uint)(sectors * BytesPerSector);
+                            secs[i].AddLast(sectors);
                             EOC = true;
                         }
                         else if (num >= 0xFE)
