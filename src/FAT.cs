@@ -295,24 +295,24 @@ namespace FileImageConverter
         /// </summary>
         public uint[] ClusterToCHS(uint clust)
         {
-            uint tcat,thead,tsec;
+            uint ttrack,thead,tsec;
             uint[] returnt = new uint[3];
             switch (FATConfig)
             {
                 case N882HD:
                     tsec = 1;
-                    tcat = (uint)(clust / Form1.heads);
+                    ttrack = (uint)(clust / Form1.heads);
                     thead = (uint)(clust % Form1.heads);
                     break;
                 case N882DD:
                     tsec = 1;
-                    tcat = (uint)(clust / Form1.heads);
+                    ttrack = (uint)(clust / Form1.heads);
                     thead = (uint)(clust % Form1.heads);
                     break;
                 case N882D:
                     // In N882D a track holds two clusters per head, with even clusters starting at
                     // sector 1 and odd ones at sector 9, matching 8 sectors per cluster.
-                    tcat = (uint)(clust / (Form1.heads*2));
+                    ttrack = (uint)(clust / (Form1.heads*2));
                     thead = (uint)(clust % (Form1.heads*2))/2;
                     if (clust%2 == 0)
                     {
@@ -326,17 +326,17 @@ namespace FileImageConverter
                     // Single-sided layout with two clusters per track, even ones starting at sector
                     // 1 and odd ones at sector 9, e.g. cluster 7 maps to track 3 sector 9.
                     thead = 0;
-                    tcat = clust / 2;
+                    ttrack = clust / 2;
                     tsec = (clust%2 == 0) ? 1u : 9u;
                     break;
                 default:
                     tsec = 1;
-                    tcat = (uint)(clust / Form1.heads);
+                    ttrack = (uint)(clust / Form1.heads);
                     thead = (uint)(clust % Form1.heads);
                     break;
             }
 
-            returnt[0] = tcat;
+            returnt[0] = ttrack;
             returnt[1] = thead;
             returnt[2] = tsec;
             return returnt;
