@@ -53,7 +53,7 @@ namespace FileImageConverter
             encoding = false;
         }
 
-        public Sector(int ByteSize,bool iDDAm,bool iencode)
+        public Sector(int ByteSize,bool iDDAM,bool iencode)
         {
             if (ByteSize>0)
             {
@@ -77,11 +77,11 @@ namespace FileImageConverter
             OOffset = 0;
 
             fillbyte = FillByteDefault;
-            DDAM = iDDAm;
+            DDAM = iDDAM;
             encoding = iencode;
         }
 
-        public Sector(int ByteSize,byte fbyte, bool iDDAm, bool iencode)
+        public Sector(int ByteSize,byte fbyte, bool iDDAM, bool iencode)
         {
             // Unlike the other constructors, data is prefilled with the given fill byte instead of
             // 0xE5.
@@ -104,11 +104,11 @@ namespace FileImageConverter
             }
             EmulationPresent = NoEmul;
             OOffset = 0;
-            DDAM = iDDAm;
+            DDAM = iDDAM;
             encoding = iencode;
         }
 
-        public Sector(int ByteSize,byte[] emulb,bool iDDAm, bool iencode,int EmulType)
+        public Sector(int ByteSize,byte[] emulb,bool iDDAM, bool iencode,int EmulType)
         {
             // Emul is stored even for a not-present sector, but emulation is then turned off.
             Emul = emulb;
@@ -132,7 +132,7 @@ namespace FileImageConverter
                 EmulationPresent = NoEmul;
             }
             OOffset = 0;
-            DDAM = iDDAm;
+            DDAM = iDDAM;
             encoding = iencode;
             fillbyte = FillByteDefault;
         }
